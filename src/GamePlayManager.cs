@@ -124,6 +124,9 @@ public class GamePlayManager : MonoBehaviour
     {
         // A static field, which boll reads when it picks the visible ball model.
         boll.ball_number = ball;
+        // Saved for the next load, which boll.Awake reads back, and shown at once.
+        PlayerPrefs.SetInt("balls", ball);
+        myboll.ballShifter(ball);
         Ball_Panel.gameObject.SetActive(false);
 
         levelSelected(currentLevel);

@@ -38,6 +38,8 @@ public class boll : MonoBehaviour
 
     bool gameOver = false;
     bool starter;
+    // Set on a crash; camera_controller clears it when it starts the burst.
+    public bool hit;
 
     private void Awake()
     {
@@ -193,6 +195,7 @@ public class boll : MonoBehaviour
         {
            
             starter = false;
+            hit = true;
             GamePlayManager.startGame = false;
             if (score > bestScore)
             {
@@ -211,21 +214,21 @@ public class boll : MonoBehaviour
         gameOverpanel.gameObject.SetActive(true);
         currentScoreText.text = "" + score;
         bestScoreText.text = "BEST SCORE: " + bestScore;
-        // Scene names must be integers or int.Parse throws.
-        int currentLevel = int.Parse(SceneManager.GetActiveScene().name);
-        if (PlayerPrefs.GetInt("levelunlocked") < SceneManager.sceneCountInBuildSettings - 1)
+        // Every level is played in one scene: the finished level is the one GamePlayManager saved.
+        int currentLevel = PlayerPrefs.GetInt("currentlevel");
+        int levelCount = GameObject.FindGameObjectWithTag("GM").GetComponent<GamePlayManager>().levels.Length;
+        if (PlayerPrefs.GetInt("levelunlocked") < levelCount)
         {
-            // Unlocks the next level only when the highest unlocked level is finished. With 5
-            // scenes, the count stops at 4.
-            if ((PlayerPrefs.GetInt("levelunlocked") == int.Parse(SceneManager.GetActiveScene().name)))
+            // Unlocks the next level only when the highest unlocked level is finished.
+            if ((PlayerPrefs.GetInt("levelunlocked") == currentLevel + 1))
             {
                 PlayerPrefs.SetInt("levelunlocked", PlayerPrefs.GetInt("levelunlocked") + 1);
             }
         }
 
-        if (SceneManager.sceneCountInBuildSettings - 1 <= currentLevel)
+        if (levelCount - 1 <= currentLevel)
         {
-            // Finishing the last scene returns to scene 0.
+            // Finishing the last level returns to scene 0.
             SceneManager.LoadScene(0);
         }
 
