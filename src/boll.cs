@@ -188,6 +188,10 @@ public class boll : MonoBehaviour
         {
             starter = false;
             GamePlayManager.startGame = false;
+            if (score > bestScore)
+            {
+                PlayerPrefs.SetInt("bestScore", score);
+            }
             scoreFunc();
             
         }

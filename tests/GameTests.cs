@@ -206,10 +206,10 @@ public class GameTests
     [Fact]
     public void FinishShowsScoresUnlocksTheNextLevelAndTheLastReturnsToTheMenu()
     {
-        PlayerPrefs.SetInt("bestScore", 30);
-        Run("StartGame", "StartBtnFunc", "frames 1", "hit end");
-        Assert.Equal("0", Ball.currentScoreText.text);
-        Assert.Equal("BEST SCORE: 30", Ball.bestScoreText.text);
+        PlayerPrefs.SetInt("bestScore", 5);
+        Run("StartGame", "StartBtnFunc", "frames 1", "hit block", "hit end");
+        Assert.Equal(("10", "BEST SCORE: 5", 10),
+            (Ball.currentScoreText.text, Ball.bestScoreText.text, PlayerPrefs.GetInt("bestScore")));
         Assert.Equal(2, PlayerPrefs.GetInt("levelunlocked"));
         PlayerPrefs.SetInt("currentlevel", 4);
         PlayerPrefs.SetInt("levelunlocked", 5);
