@@ -83,7 +83,7 @@ public class GamePlayManager : MonoBehaviour
 
         // Takes whichever AudioSource is found first, so the music source should be the only one
         // in the scene.
-        audio = FindObjectOfType<AudioSource>() as AudioSource;
+        audio = FindObjectOfType<AudioSource>();
 
         // Each volume button shows the action that is not current: with music on, only the "off"
         // button is visible.
