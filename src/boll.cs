@@ -146,7 +146,7 @@ public class boll : MonoBehaviour
         else
         {
             // Keeps the ball still while menus are shown.
-            rb.velocity = new Vector3(0f, 0f, 0f);
+            rb.velocity = Vector3.zero;
         }
                    
         

@@ -26,7 +26,7 @@ namespace TMPro.Examples
                 {
                     GameObject go = new GameObject();
 
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     TextMeshPro text = go.AddComponent<TextMeshPro>();
                     text.alignment = TextAlignmentOptions.Center;
@@ -38,7 +38,7 @@ namespace TMPro.Examples
                 {
                     GameObject go = new GameObject();
 
-                    go.transform.position = new Vector3(0, 0, 0);
+                    go.transform.position = Vector3.zero;
 
                     TextMesh text = go.AddComponent<TextMesh>();
                     // TheFont must be assigned. Its material is set so the renderer draws with
